@@ -79,7 +79,7 @@ public class EnemySpawner : MonoBehaviour
                 {
                     enemy = Instantiate(enemies[enemyIndex]);
                     enemy.transform.position = leftPos.position;
-                    enemy.GetComponent<Enemy>().Speed = Random.Range(5, maxSpeed);
+                    enemy.GetComponent<Enemy>().Speed = Random.Range(minSpeed, maxSpeed);
                 }
             }
             else
