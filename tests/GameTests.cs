@@ -245,7 +245,7 @@ public class GameTests
         Assert.Equal(30, Length(boss.transform.position), 3);
         Assert.True(boss.GetComponent<SpriteRenderer>().color.g < 1);
         // Slowed to its last point as it rises toward the snowball's path, the boss meets the next one.
-        Assert.True(Until(() => !Flying() && PlayerHandler.snowballs > 0 && Rising(boss), 500));
+        Assert.True(Until(() => !Flying() && PlayerHandler.snowballs > 0 && boss.transform.position is { x: > 0, y: > -4 and < 2 }, 500));
         PlayerHandler.bossHealth = 1;
         Run("throw");
         Assert.True(Until(() => boss == null, 50));
@@ -256,9 +256,6 @@ public class GameTests
         Assert.Equal("MainScene", save.ReadString());
         Assert.False(save.ReadBoolean());
     }
-
-    static bool Rising(GameObject boss) => boss.transform.position.x > 0 && boss.transform.position.y is > -4 and < 2;
-
 
     static float Length(Vector3 v) => MathF.Sqrt(v.x * v.x + v.y * v.y);
 
