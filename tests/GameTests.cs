@@ -83,7 +83,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job02_EnteringALevelSavesItAndTheEndResetsIt()
+    public void Job02_EnteringALevelSavesItAndTheNextStartResumesThere()
     {
         Run("select 0");
         WalkTo("right", "TopRightScene");

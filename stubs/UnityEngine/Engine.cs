@@ -127,7 +127,7 @@ namespace UnityEngine
         internal static void Remove(GameObject o)
         {
             if (o.destroyed) return;
-            if (o.active && o.inScene) Deactivate(o);
+            if (o.active) Deactivate(o);
             o.destroyed = true;
             objects.Remove(o);
         }

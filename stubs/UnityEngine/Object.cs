@@ -28,7 +28,6 @@ namespace UnityEngine
         {
             var copy = (GameObject)original.MemberwiseClone();
             copy.name = original.name + "(Clone)";
-            copy.kept = false;
             copy.components = original.components.Select(c =>
             {
                 var k = (Component)c.MemberwiseClone();

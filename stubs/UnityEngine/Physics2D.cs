@@ -1,19 +1,18 @@
 // Stand-in for the Unity engine's 2D physics components; Engine.Physics moves and collides them.
 namespace UnityEngine
 {
-    public enum ForceMode2D { Force, Impulse }
+    public enum ForceMode2D { Impulse }
 
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
         public float gravityScale = 1;
 
-        /// <summary>With a mass of 1: an impulse adds to the velocity at once, a force over the frame.</summary>
+        /// <summary>With a mass of 1, the impulse adds to the velocity at once.</summary>
         public void AddForce(Vector2 force, ForceMode2D mode)
         {
-            float scale = mode == ForceMode2D.Impulse ? 1 : Time.deltaTime;
-            velocity.x += force.x * scale;
-            velocity.y += force.y * scale;
+            velocity.x += force.x;
+            velocity.y += force.y;
         }
     }
 
