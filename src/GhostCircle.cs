@@ -56,7 +56,7 @@ public class GhostCircle : MonoBehaviour
 
 
         degrees += steps;
-        if (degrees > 360f) degrees %= 360f;
+        if (degrees > 2f * Mathf.PI) degrees %= 2f * Mathf.PI;
     }
 
     float handleDeltaDeg()
