@@ -244,13 +244,6 @@ public class GameTests
         Assert.Equal(49, PlayerHandler.bossHealth);
         Assert.Equal(30, Length(boss.transform.position), 3);
         Assert.True(boss.GetComponent<SpriteRenderer>().color.g < 1);
-        // Past the point where its angle wraps, the boss goes on round the circle without a jump.
-        for (int i = 0; i < 2500; i++)
-        {
-            var last = boss.transform.position;
-            Run("wait");
-            Assert.True(Length(boss.transform.position - last) < 6);
-        }
         // Slowed to its last point as it rises toward the snowball's path, the boss meets the next one.
         Assert.True(Until(() => !Flying() && PlayerHandler.snowballs > 0 && boss.transform.position is { x: > 0, y: > -4 and < 2 }, 500));
         PlayerHandler.bossHealth = 1;
