@@ -9,7 +9,7 @@ public class GhostCircle : MonoBehaviour
     private float xPosition;
     private float yPosition;
     private float radius = 30f;
-    private float degrees;
+    private float angle;
     private float steps;
     public float deltaDeg = 40f;
 
@@ -39,9 +39,9 @@ public class GhostCircle : MonoBehaviour
         // A larger deltaDeg gives a smaller step, so the ghost slows as it weakens.
         steps = (360 / deltaDeg) * Time.deltaTime;
 
-        // Mathf.Cos and Sin take radians, so degrees is used here as a radian value.
-        xPosition = radius*Mathf.Cos(degrees);
-        yPosition = radius*Mathf.Sin(degrees);
+        // The angle is in radians, as Mathf.Cos and Sin take it.
+        xPosition = radius*Mathf.Cos(angle);
+        yPosition = radius*Mathf.Sin(angle);
 
         if (xPosition < 0f)
         {
@@ -55,8 +55,8 @@ public class GhostCircle : MonoBehaviour
         transform.localPosition = new Vector3 (xPosition, yPosition, 0f);
 
 
-        degrees += steps;
-        if (degrees > 2f * Mathf.PI) degrees %= 2f * Mathf.PI;
+        angle += steps;
+        if (angle > 2f * Mathf.PI) angle %= 2f * Mathf.PI;
     }
 
     float handleDeltaDeg()
